@@ -1,0 +1,10 @@
+using BeastBreaker.Expedition;
+using UnityEngine;
+
+namespace BeastBreaker.RegionObjects
+{
+    public class Tracks : RegionObject
+    {
+        
+    }
+}

@@ -46,6 +46,9 @@ public class CrystalBonusView : MonoBehaviour {
 					case RegionStats.BeastBuffType.Level:
 						text = "Increased Level";
 						break;
+					default:
+						text = buff.type.ToString();
+						break;
 
 				}
 			}

@@ -239,7 +239,7 @@ namespace BeastBreaker.Expedition
             
             reactionTree.Add(async () =>
             {
-                if (region.IsObjectInRange<Beast>(avatarCoords))
+                if (region.IsObjectInRange<Beast>(avatarCoords, 1))
                 {
                     if (revealDeck.count > 0)
                         PerformRecon(avatarCoords);
@@ -286,7 +286,7 @@ namespace BeastBreaker.Expedition
                     gameOver.EndFight("The beast has destroyed the settlement. You lose.");
                     return;
                 case RegionEndCondition.FightInitiatedByPlayer:
-                case RegionEndCondition.BeastDefeated:
+                case RegionEndCondition.FightInitiatedByBeast:
                     var trackingData = new TrackingData
                     {
                         beastIdentity   = beastIdentity,

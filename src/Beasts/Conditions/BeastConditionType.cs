@@ -1,0 +1,9 @@
+namespace BeastBreaker.Beasts.Conditions {
+public enum BeastConditionType {
+	Day,
+	Night,
+	Death,
+	Natural,
+	Cast
+}
+}

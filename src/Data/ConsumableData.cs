@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace BeastBreaker.Data {
+public class ConsumableData : ScriptableObject {
+	public string displayName;
+	public int craftCost;
+	public int uses;
+}
+}

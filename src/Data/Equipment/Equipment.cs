@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace BeastBreaker.Data.Equipment {
+public class Equipment : ScriptableObject {
+}
+}

@@ -1,0 +1,7 @@
+using BeastBreaker.Data;
+
+namespace BeastBreaker.Expedition {
+public class ExpeditionData {
+	public BeastData beast;
+}
+}

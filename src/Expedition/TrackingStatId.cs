@@ -1,0 +1,7 @@
+namespace BeastBreaker.Expedition {
+public enum TrackingStatId {
+	CompanionsUsed,
+	BeastTraitsRevealed,
+	ResourcesCollected
+}
+}

@@ -1,0 +1,5 @@
+namespace BeastBreaker.Resources {
+public class ResourceChangeRecord {
+	public int changeAmount;
+}
+}

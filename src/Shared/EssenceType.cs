@@ -1,0 +1,8 @@
+namespace BeastBreaker.Shared {
+public enum EssenceType {
+	None,
+	Attack,
+	Defense,
+	Heal
+}
+}

@@ -1,0 +1,5 @@
+namespace BeastBreaker {
+public interface ISceneDataReceiver {
+	void OnReceivedData(SceneData data);
+}
+}

@@ -1,0 +1,5 @@
+namespace BeastBreaker {
+public class WorldCamera : VoSingleton<WorldCamera> {
+	public CameraShaker shaker;
+}
+}

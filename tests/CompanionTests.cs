@@ -35,9 +35,7 @@ namespace BeastBreaker.Tests
         {
             Start();
             Wrong("Researcher", Free(), "Researcher must be sent to something to research!");
-            Run("key BackQuote");
-            Click("Reveal Map");
-            Run("key BackQuote");
+            UseDebugTool("Reveal Map");
             Tap(Free());
             Click("Researcher");
             Tap(Cells<Tracks>()[0]);
@@ -104,10 +102,7 @@ namespace BeastBreaker.Tests
             Assert.Contains($"Bonus: <color=white>{other.crystalIndex + 1}: Destroyed!</color>", screen);
             Assert.DoesNotContain("Crystal", Cell(other.coords));
 
-            Run("key BackQuote");
-            Click("Reactivate Companion");
-            Click("Miner");
-            Run("key BackQuote");
+            UseDebugTool("Reactivate Companion", "click Miner");
             Tap(Free(c => Distance(c.coords, eaten.coords) == 1));
             PlayUntil(() => region.GetCell(eaten.coords).regionObject is not Crystal, c => Distance(c.coords, eaten.coords) > 1);
             Click("Miner");

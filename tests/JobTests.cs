@@ -187,11 +187,12 @@ namespace BeastBreaker.Tests
             var gathered = 3 * region.GetCellsInRange(material.coords, 1).Count(c => c.regionObject is Material);
             Click("Forager");
             Tap(material);
+            Tap(Cells<Material>().First(c => Distance(c.coords, beast.coords) >= 2));
             Tap(beast.coords);
             Click("Fight");
             Assert.Contains("stats=[{displayName=Companions Used, weight=0.03, isPositive=True, value=1}, " +
                 "{displayName=Beast Traits Discovered, weight=0.05, isPositive=True, value=1}, " +
-                $"{{displayName=Resources Collected, weight=0.01, isPositive=True, value={gathered}}}]", screen);
+                $"{{displayName=Resources Collected, weight=0.01, isPositive=True, value={gathered + 3}}}]", screen);
         }
 
         [Fact]
@@ -234,8 +235,7 @@ namespace BeastBreaker.Tests
         public void RandomSpriteDecoratesEachCell()
         {
             Start();
-            Run("key BackQuote");
-            Click("Reveal Map");
+            UseDebugTool("Reveal Map");
             var decor = Lines("  (").Select(l => l.Split("; decor ")[1]).ToList();
             Assert.Contains("none", decor);
             Assert.All(new[] { "Grass", "Rocks", "Flowers" }, sprite => Assert.Contains(sprite, decor));

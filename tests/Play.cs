@@ -32,6 +32,16 @@ namespace BeastBreaker.Tests
         public static string Tap(Vector3 c) => Run($"tap {c.x} {c.y} {c.z}");
         public static string Tap(RegionCell cell) => Tap(cell.coords);
 
+        // Opens the debug tools, clicks the tool, runs the commands that follow and closes them.
+        public static void UseDebugTool(string tool, params string[] commands)
+        {
+            Run("key BackQuote");
+            Click(tool);
+            foreach (var command in commands)
+                Run(command);
+            Run("key BackQuote");
+        }
+
         public static List<RegionCell> Cells<T>() => region.allCells.Where(c => c.regionObject is T).ToList();
 
         // A cell with nothing on it, off the beast's next steps, that passes the test.

@@ -45,7 +45,7 @@ namespace BeastBreaker.Tests
         public void GeneratedMapsKeepTheirSpacingAndReachEveryFreeCell()
         {
             Start();
-            for (var i = 0; i < 10; i++)
+            for (var i = 0; i < 20; i++)
             {
                 var map = game.generator.Generate();
                 foreach (var rule in game.generator.objects)
@@ -126,9 +126,7 @@ namespace BeastBreaker.Tests
             Assert.Contains("Beast: Element: Earth", screen);
             Assert.DoesNotContain("Beast: Modifier: ?", screen);
 
-            Run("key BackQuote");
-            Click("Reveal Map");
-            Run("key BackQuote");
+            UseDebugTool("Reveal Map");
             Tap(Free());
             Click("Researcher");
             Tap(Cells<Tracks>().Last());
@@ -143,11 +141,7 @@ namespace BeastBreaker.Tests
         {
             Start();
             var settlement = avatar;
-            Run("key BackQuote");
-            Click("Set Materials");
-            Run("type 20");
-            Click("Apply");
-            Run("key BackQuote");
+            UseDebugTool("Set Materials", "type 20", "click Apply");
             Tap(Free());
             Tap(settlement);
             Click("Craft Essence");

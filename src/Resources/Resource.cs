@@ -25,11 +25,15 @@ public class Resource {
 		if(max.HasValue && target>max.Value) {
 			target = max.Value;
 		}
-		return Task.FromResult(Change(target-current));
+		var record = Change(target-current);
+		if(record!=null) {
+			onGain?.Invoke(record);
+		}
+		return Task.FromResult(record!=null);
 	}
 
 	//--------------------------------------------------------------------------------------------------
-	public void Lose(int amount = 1) {
+	public void Lose(int amount) {
 		Change(-amount);
 	}
 
@@ -39,18 +43,15 @@ public class Resource {
 	}
 
 	//--------------------------------------------------------------------------------------------------
-	bool Change(int amount) {
+	ResourceChangeRecord Change(int amount) {
 		if(amount==0) {
-			return false;
+			return null;
 		}
 
 		current += amount;
 		var record = new ResourceChangeRecord { changeAmount = amount };
 		onChange?.Invoke(record);
-		if(amount>0) {
-			onGain?.Invoke(record);
-		}
-		return amount>0;
+		return record;
 	}
 
 	//--------------------------------------------------------------------------------------------------

@@ -36,7 +36,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; } = 0.05f;
+        public static float deltaTime => 0.05f;
     }
 
     public struct Color

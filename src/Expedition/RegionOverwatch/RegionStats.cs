@@ -41,7 +41,7 @@ public class RegionStats {
 	public EssenceType essence;
 	public int essenceStrength;
 	public ConsumableData[] consumables = new ConsumableData[3];
-	public BeastBuff[] beastBuffs = new BeastBuff[0];
+	public BeastBuff[] beastBuffs;
 	public AttackType attackType;
 
 	public Action onUpdateBuffs;

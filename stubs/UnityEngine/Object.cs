@@ -42,7 +42,7 @@ namespace UnityEngine
         {
             for (var type = from.GetType(); type != stop && type != typeof(object); type = type.BaseType)
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((field.IsPublic && !field.IsNotSerialized || field.IsDefined(typeof(SerializeField))) &&
+                    if ((field.IsPublic && !field.IsDefined(typeof(NonSerializedAttribute)) || field.IsDefined(typeof(SerializeField))) &&
                         !field.IsInitOnly && !typeof(Delegate).IsAssignableFrom(field.FieldType))
                         field.SetValue(to, CopyValue(field.GetValue(from), copies));
         }
@@ -66,7 +66,7 @@ namespace UnityEngine
                         newList.Add(CopyValue(item, copies));
                     return newList;
             }
-            if (value.GetType().IsValueType || !value.GetType().IsSerializable)
+            if (value.GetType().IsValueType || !value.GetType().IsDefined(typeof(SerializableAttribute), false))
                 return value;
             var newValue = Activator.CreateInstance(value.GetType(), true);
             CopyFields(value, newValue, copies, typeof(object));

@@ -94,6 +94,8 @@ namespace BeastBreaker.Tests
             var other = crystals[0];
             var eaten = crystals.First(c => c != other && Distance(c.coords, beast.coords) >= 3);
             Wrong("Miner", region.GetCell(other.coords), "Miner must be sent to a known crystal location!");
+            Tap(Free(c => Distance(c.coords, other.coords) > 1));
+            Assert.Equal("unexplored", Cell(other.coords));
 
             Tap(Free(c => Distance(c.coords, other.coords) == 1));
             Click("Miner");

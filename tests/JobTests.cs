@@ -98,7 +98,7 @@ namespace BeastBreaker.Tests
         public void ReconNextToTheBeast()
         {
             Start();
-            Tap(region.allCells.First(c => c.regionObject == null && Distance(c.coords, beast.coords) == 1));
+            Tap(region.allCells.First(c => c.regionObject == null && Distance(c.coords, beast.coords) == 1 && !region.IsObjectInRange<Crystal>(c.coords, 1)));
             Assert.Single(Lines("Stamp: Learned "));
             Assert.Matches("Stamp: Learned (Element|Strength|Weakness)!", screen);
             Assert.Contains("Recon: 1/3", screen);

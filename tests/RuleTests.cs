@@ -35,6 +35,12 @@ namespace BeastBreaker.Tests
             Assert.Equal(to, path.Last());
             Assert.Contains(map.GetCell(new Vector3(0, 2, -2)), path);
             Assert.All(path.Zip(path.Skip(1)), step => Assert.Equal(1, map.GetDistance(step.First.coords, step.Second.coords)));
+            // The shortest ways around two obstacles: four steps each.
+            var around = new Region(2);
+            around.SpawnObject(Prefab<Obstacle>(), Vector3.zero);
+            around.SpawnObject(Prefab<Obstacle>(), new Vector3(1, -1, 0));
+            Assert.Equal(5, around.GetPath(around.GetCell(new Vector3(-1, -1, 2)), around.GetCell(new Vector3(1, 0, -1))).Count);
+            Assert.Equal(5, around.GetPath(around.GetCell(new Vector3(-2, 1, 1)), around.GetCell(new Vector3(2, -1, -1))).Count);
 
             map.SpawnObject(Prefab<Settlement>(), new Vector3(0, 2, -2));
             Assert.NotNull(map.GetPath(from, to));
@@ -45,13 +51,16 @@ namespace BeastBreaker.Tests
         public void GeneratedMapsKeepTheirSpacingAndReachEveryFreeCell()
         {
             Start();
+            var full = new HashSet<RegionObject>();
             for (var i = 0; i < 20; i++)
             {
                 var map = game.generator.Generate();
                 foreach (var rule in game.generator.objects)
                 {
                     var placed = map.allCells.Where(c => c.regionObject?.GetType() == rule.objectPrefab.GetType()).ToList();
-                    Assert.InRange(placed.Count, rule.minCount, Math.Max(rule.minCount, rule.maxCount - 1));
+                    Assert.InRange(placed.Count, rule.minCount, rule.maxCount);
+                    if (placed.Count == rule.maxCount)
+                        full.Add(rule.objectPrefab);
                     foreach (var spacing in rule.objectPrefab.relationships)
                         Assert.All(placed, a => Assert.DoesNotContain(map.allCells, b => b != a &&
                             b.regionObject?.GetType() == spacing.otherObject.GetType() && map.GetDistance(a.coords, b.coords) < spacing.minDist));
@@ -61,6 +70,7 @@ namespace BeastBreaker.Tests
                 for (var edge = reached.ToList(); edge.Count > 0; edge = edge.SelectMany(c => c.neighbors).Where(c => c.regionObject?.blocksPath != true && reached.Add(c)).ToList()) { }
                 Assert.Equal(map.allCells.Count(c => c.regionObject?.blocksPath != true), reached.Count);
             }
+            Assert.Equal(game.generator.objects.Count, full.Count);
         }
 
         [Fact]
@@ -117,7 +127,7 @@ namespace BeastBreaker.Tests
             Start();
             for (var i = 0; i < 4; i++)
             {
-                Tap(region.allCells.First(c => c.regionObject == null && Distance(c.coords, beast.coords) == 1));
+                Tap(region.allCells.First(c => c.regionObject == null && Distance(c.coords, beast.coords) == 1 && !region.IsObjectInRange<Crystal>(c.coords, 1)));
                 Assert.Equal(i < 3 ? 1 : 0, Lines("Stamp: Learned").Length);
                 if (screen.Contains("[Avoid]"))
                     Click("Avoid");

@@ -202,12 +202,12 @@ public class Region {
 					continue;
 				}
 
-				var tentativeGScore = gScore[currentCell]-1;
+				var tentativeGScore = gScore[currentCell]+1;
 
 				if(!openList.Contains(cell)) {
 					openList.Add(cell);
 				}
-				else if(tentativeGScore<gScore[cell]) {
+				else if(tentativeGScore>=gScore[cell]) {
 					continue;
 				}
 
@@ -239,7 +239,7 @@ public class Region {
 
 	//--------------------------------------------------------------------------------------------------
 	float GetHeuristicEstimate(RegionCell a, RegionCell b) {
-		return (a.GetPixelPosition()-b.GetPixelPosition()).sqrMagnitude;
+		return (a.GetPixelPosition()-b.GetPixelPosition()).magnitude;
 	}
 
 	public static Vector3[] neighborDirs = {

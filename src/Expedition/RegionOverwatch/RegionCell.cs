@@ -40,8 +40,10 @@ public class RegionCell {
 			);
 		}
 
-		lastVisibleObj = regionObject;
-		wasVisible = true;
+		if(isVisible) {
+			lastVisibleObj = regionObject;
+			wasVisible = true;
+		}
 		onChangeVisibility?.Invoke();
 	}
 

@@ -37,7 +37,7 @@ public class RegionCellView : MonoBehaviour {
 		
 		objectView.SetObject(cell.regionObject);
 		if(cell.regionObject!=null) {
-			cell.regionObject.SetIsInFog(false);
+			cell.regionObject.SetIsInFog(fogOfWar.activeSelf);
 		}
 
 		StartListeners();

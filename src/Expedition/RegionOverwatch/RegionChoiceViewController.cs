@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using RSG;
 
@@ -5,7 +6,7 @@ namespace BeastBreaker.Expedition {
 public class RegionChoiceViewController : MonoBehaviour {
 	public RegionChoiceView view;
 
-	Promise choicePromise;
+	Stack<Promise> choicePromises = new Stack<Promise>();
 	int choiceDepth;
 
 	//--------------------------------------------------------------------------------------------------
@@ -23,8 +24,8 @@ public class RegionChoiceViewController : MonoBehaviour {
 		choiceDepth++;
 		gameObject.SetActive(true);
 		view.ShowChoice(choice);
-		choicePromise = new Promise();
-		return choicePromise;
+		choicePromises.Push(new Promise());
+		return choicePromises.Peek();
 	}
 
 	//--------------------------------------------------------------------------------------------------
@@ -32,7 +33,7 @@ public class RegionChoiceViewController : MonoBehaviour {
 		if(option.doesEndChoice) {
 			RegionViewController.I.reactionTree.Add(option.callback, "RegionChoice: Select Option", null);
 
-			choicePromise.Resolve();
+			choicePromises.Pop().Resolve();
 			choiceDepth--;
 
 			gameObject.SetActive(choiceDepth>0);

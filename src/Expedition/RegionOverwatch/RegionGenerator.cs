@@ -20,7 +20,7 @@ public class RegionGenerator : MonoBehaviour {
 		var region = new Region(gridSize);
 
 		foreach(var genObj in objects) {
-			int count = Random.Range(genObj.minCount, genObj.maxCount);
+			int count = Random.Range(genObj.minCount, genObj.maxCount+1);
 			for(int i=0; i<count; ++i) {
 				var cell = VoHelp.PickRandom(region.allCells, c=> {
 					return genObj.objectPrefab.IsValidCell(c, region);

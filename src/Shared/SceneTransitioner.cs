@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 namespace BeastBreaker {
@@ -13,11 +14,17 @@ public class SceneTransitioner {
 
 	//--------------------------------------------------------------------------------------------------
 	public void TransitionToScene(SceneID id, params object[] data) {
-		SceneManager.LoadScene(id.ToString());
 		sceneData = new SceneData(data);
-		foreach(var receiver in Object.FindObjectsOfType<MonoBehaviour>().OfType<ISceneDataReceiver>()) {
-			receiver.OnReceivedData(sceneData);
-		}
+		// The scene loads in the next frame: its own receivers get the data once it has loaded.
+		UnityAction<Scene, LoadSceneMode> onLoaded = null;
+		onLoaded = (scene, mode) => {
+			SceneManager.sceneLoaded -= onLoaded;
+			foreach(var receiver in Object.FindObjectsOfType<MonoBehaviour>().OfType<ISceneDataReceiver>()) {
+				receiver.OnReceivedData(sceneData);
+			}
+		};
+		SceneManager.sceneLoaded += onLoaded;
+		SceneManager.LoadScene(id.ToString());
 	}
 }
 }

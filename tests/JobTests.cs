@@ -202,6 +202,7 @@ namespace BeastBreaker.Tests
             Run("key BackQuote");
             Assert.Equal(new[] { "[Set Materials]", "[Reveal Map]", "[Switch Companion]", "[Reactivate Companion]" }, Lines("[").Skip(companions.Length));
             Click("Set Materials");
+            Assert.Contains("Value: _", Click("Apply"));
             Run("type 12");
             Click("Apply");
             Assert.Contains("Materials: 12", screen);

@@ -71,8 +71,11 @@ namespace BeastBreaker.DebugTools
 
         private void OnConfirmValue()
         {
+            if (!int.TryParse(valueField.text, out var value))
+                return;
+
             valuePopup.SetActive(false);
-            valuePromise.Resolve(int.Parse(valueField.text));
+            valuePromise.Resolve(value);
         }
 
         private void OnClickOption(RegionChoice.Option option)

@@ -109,7 +109,7 @@ namespace BeastBreaker.Example
             var tower = RegionObject<Tower>("Tower");
             var obstacle = RegionObject<Obstacle>("Obstacle");
             obstacle.blocksPath = true;
-            var material = RegionObject<Material>("Material");
+            var material = RegionObject<RegionObjects.Material>("Material");
             material.materialValue = 3;
             lure = RegionObject<Lure>("Lure");
 

@@ -52,7 +52,7 @@ namespace BeastBreaker.Tests
         public void Materials()
         {
             Start();
-            var material = Cells<Material>()[0].coords;
+            var material = Cells<RegionObjects.Material>()[0].coords;
             Tap(material);
             Assert.Contains("Stamp: +3 materials!", screen);
             Assert.Contains("Materials: 3", screen);
@@ -110,7 +110,7 @@ namespace BeastBreaker.Tests
         {
             Start();
             var settlement = avatar;
-            Tap(Cells<Material>().First(c => Distance(c.coords, beast.coords) >= 2));
+            Tap(Cells<RegionObjects.Material>().First(c => Distance(c.coords, beast.coords) >= 2));
             Tap(settlement);
             Assert.Contains("Choice: Settlement", screen);
             Click("Craft Essence");
@@ -169,8 +169,8 @@ namespace BeastBreaker.Tests
             Click("Cancel");
             Assert.Equal(companions.Select(c => $"[{c}]"), Lines("["));
 
-            var material = Cells<Material>()[0];
-            var gathered = 3 * region.GetCellsInRange(material.coords, 1).Count(c => c.regionObject is Material);
+            var material = Cells<RegionObjects.Material>()[0];
+            var gathered = 3 * region.GetCellsInRange(material.coords, 1).Count(c => c.regionObject is RegionObjects.Material);
             Click("Forager");
             Tap(material);
             Assert.Contains($"Stamp: +{gathered} materials!", screen);
@@ -183,11 +183,11 @@ namespace BeastBreaker.Tests
         public void StatTrackingIsHandedOn()
         {
             Start();
-            var material = Cells<Material>()[0];
-            var gathered = 3 * region.GetCellsInRange(material.coords, 1).Count(c => c.regionObject is Material);
+            var material = Cells<RegionObjects.Material>()[0];
+            var gathered = 3 * region.GetCellsInRange(material.coords, 1).Count(c => c.regionObject is RegionObjects.Material);
             Click("Forager");
             Tap(material);
-            Tap(Cells<Material>().First(c => Distance(c.coords, beast.coords) >= 2));
+            Tap(Cells<RegionObjects.Material>().First(c => Distance(c.coords, beast.coords) >= 2));
             Tap(beast.coords);
             Click("Fight");
             Assert.Contains("stats=[{displayName=Companions Used, weight=0.03, isPositive=True, value=1}, " +
@@ -216,7 +216,7 @@ namespace BeastBreaker.Tests
             Assert.Equal("[Miner]", Lines("[")[0]);
 
             Click("Forager");
-            Tap(Cells<Material>()[0]);
+            Tap(Cells<RegionObjects.Material>()[0]);
             Click("Reactivate Companion");
             Click("Forager");
             Assert.Equal("[Forager]", Lines("[")[5]);

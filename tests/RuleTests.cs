@@ -70,6 +70,7 @@ namespace BeastBreaker.Tests
                 for (var edge = reached.ToList(); edge.Count > 0; edge = edge.SelectMany(c => c.neighbors).Where(c => c.regionObject?.blocksPath != true && reached.Add(c)).ToList()) { }
                 Assert.Equal(map.allCells.Count(c => c.regionObject?.blocksPath != true), reached.Count);
             }
+            // Every count reaches its max in some map.
             Assert.Equal(game.generator.objects.Count, full.Count);
         }
 

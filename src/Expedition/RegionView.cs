@@ -29,11 +29,10 @@ namespace BeastBreaker.Expedition
 
         public Vector3 CoordsToWorld(Vector3 coords)
         {
-            var cellSize = cellWidth;
             Vector2 result = new Vector2();
 
-            result += Vo.VoHelp2D.GetVector(120, coords.x * cellSize);
-            result += Vo.VoHelp2D.GetVector(60, coords.y * cellSize);
+            result += Vo.VoHelp2D.GetVector(120, coords.x * cellWidth);
+            result += Vo.VoHelp2D.GetVector(60, coords.y * cellWidth);
 
             return result;
         }

@@ -51,14 +51,13 @@ namespace BeastBreaker.RegionObjects
 
             foreach (var essenceType in essenceTypes)
             {
-                var essenceType1 = essenceType;
                 const int cost = 2;
-                r.AddOption($"{essenceType1} ({cost} materials)", () => 
+                r.AddOption($"{essenceType} ({cost} materials)", () => 
                 {
                     if (region.stats.materials >= cost)
                     {
                         region.stats.materials.Lose(cost);
-                        region.stats.essence = essenceType1;
+                        region.stats.essence = essenceType;
                         region.stats.essenceStrength = 1;
                         region.stats.onUpdateItems?.Invoke();
                         return ShowBaseShop(region);
@@ -70,14 +69,13 @@ namespace BeastBreaker.RegionObjects
 
             foreach (var essenceType in essenceTypes)
             {
-                var essenceType1 = essenceType;
                 const int cost = 5;
-                r.AddOption($"Strong {essenceType1} ({cost} materials)", () =>
+                r.AddOption($"Strong {essenceType} ({cost} materials)", () =>
                 {
                     if (region.stats.materials >= cost)
                     {
                         region.stats.materials.Lose(cost);
-                        region.stats.essence = essenceType1;
+                        region.stats.essence = essenceType;
                         region.stats.essenceStrength = 2;
                         region.stats.onUpdateItems?.Invoke();
                         return ShowBaseShop(region);
@@ -98,7 +96,7 @@ namespace BeastBreaker.RegionObjects
         private RSG.IPromise ShowItemShop(Region region)
         {
             int nextItemSlot = -1;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < region.stats.consumables.Length; i++)
             {
                 if (region.stats.consumables[i] == null)
                 {

@@ -38,8 +38,8 @@ public class RegionStatsView : MonoBehaviour {
 
 	//--------------------------------------------------------------------------------------------------
 	void UpdateItems() {
-		string color = region.stats.essenceStrength>1 ? "+" : "";
-		essenceField.text = string.Format("Essence: {0}{1}", region.stats.essence, color);
+		string strengthMark = region.stats.essenceStrength>1 ? "+" : "";
+		essenceField.text = string.Format("Essence: {0}{1}", region.stats.essence, strengthMark);
 
 		item1Field.text = "Item 1: "+GetConsumableName(region.stats.consumables[0]);
 		item2Field.text = "Item 2: "+GetConsumableName(region.stats.consumables[1]);

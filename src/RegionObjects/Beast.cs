@@ -46,7 +46,7 @@ namespace BeastBreaker.RegionObjects
                     RegionViewController.I.reactionTree.Add(() =>
                     {
                         return PromptFight(region, wasAvatarMove: false);
-                    }, "BeastDefinition: Stepping on Avatar");
+                    }, "Beast: Stepping on Avatar");
                 }
 
                 RegionViewController.I.reactionTree.Add(() =>
@@ -74,10 +74,10 @@ namespace BeastBreaker.RegionObjects
 
                     speedLeftThisTurn--;
                     if (speedLeftThisTurn > 0)
-                        RegionViewController.I.reactionTree.Add(() => Move(region), 0.2f, "BeastDefinition: Move to crystal");
+                        RegionViewController.I.reactionTree.Add(() => Move(region), 0.2f, "Beast: Move to crystal");
 
                     return RSG.Promise.Resolved();
-                }, "BeastDefinition: Move to crystal");
+                }, "Beast: Move to crystal");
             }
             else
             {
@@ -90,7 +90,7 @@ namespace BeastBreaker.RegionObjects
                     RegionViewController.I.reactionTree.Add(() =>
                     {
                         return PromptFight(region, wasAvatarMove: false);
-                    }, "BeastDefinition: Stepping on Avatar");
+                    }, "Beast: Stepping on Avatar");
                 }
 
                 RegionViewController.I.reactionTree.Add(() =>
@@ -116,10 +116,10 @@ namespace BeastBreaker.RegionObjects
 
                     speedLeftThisTurn--;
                     if (speedLeftThisTurn > 0)
-                        RegionViewController.I.reactionTree.Add(() => Move(region), 0.2f, "BeastDefinition: Move to settlement");
+                        RegionViewController.I.reactionTree.Add(() => Move(region), 0.2f, "Beast: Move to settlement");
 
                     return RSG.Promise.Resolved();
-                }, "BeastDefinition: Move to settlement");
+                }, "Beast: Move to settlement");
             }
 
             return RSG.Promise.Resolved();
@@ -127,21 +127,21 @@ namespace BeastBreaker.RegionObjects
 
         private RSG.IPromise PromptFight(Region region, bool wasAvatarMove)
         {
-            float cristalsChance = region.stats.crystals.percent;
+            float crystalsChance = region.stats.crystals.percent;
             float rng = UnityEngine.Random.value;
 
-            if (rng < cristalsChance && !wasAvatarMove)
+            if (rng < crystalsChance && !wasAvatarMove)
             {
                 region.stats.attackType = RegionStats.AttackType.Ambushed;
 
-                RegionChoice c0 = new RegionChoice("The Beast sees you! It charges!");
+                RegionChoice choice = new RegionChoice("The Beast sees you! It charges!");
 
-                c0.AddOption("Fight", () =>
+                choice.AddOption("Fight", () =>
                 {
                     return RSG.Promise.Rejected(new RegionCompleteException(RegionEndCondition.FightInitiatedByBeast));
                 }, true);
 
-                return RegionViewController.I.choice.ResolveChoice(c0);
+                return RegionViewController.I.choice.ResolveChoice(choice);
             }
             else
             {

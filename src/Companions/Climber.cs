@@ -14,8 +14,8 @@ namespace BeastBreaker.Companions
             if (cell.regionObject != null && cell.regionObject.blocksPath)
             {
                 var visibility = Tower.GetVisibleCells(region, coords);
-                foreach (var cell2 in visibility)
-                    cell2.SetVisible(true);
+                foreach (var visibleCell in visibility)
+                    visibleCell.SetVisible(true);
 
                 Deselect(true);
             }
@@ -28,8 +28,8 @@ namespace BeastBreaker.Companions
         public override void OnAvatarLeaveCell(Region region)
         {
             var visibility = Tower.GetVisibleCells(region, coords);
-            foreach (var cell2 in visibility)
-                cell2.SetVisible(false);
+            foreach (var visibleCell in visibility)
+                visibleCell.SetVisible(false);
         }
     }
 }

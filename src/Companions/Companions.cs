@@ -77,8 +77,8 @@ namespace BeastBreaker.Companions
 				visibleSet.Add (cell);
 				visibleSet.AddRange (cell.neighbors);
 
-				foreach (var cell2 in visibleSet) {
-					cell2.SetVisible (true);
+				foreach (var visibleCell in visibleSet) {
+					visibleCell.SetVisible (true);
 				}
 				Deselect (true);
 			}
@@ -92,8 +92,8 @@ namespace BeastBreaker.Companions
 			visibleSet.Add (cell);
 			visibleSet.AddRange (cell.neighbors);
 
-			foreach (var cell2 in visibleSet) {
-					cell2.SetVisible (false);
+			foreach (var visibleCell in visibleSet) {
+					visibleCell.SetVisible (false);
 			}
 		}
 	}
